@@ -10,14 +10,14 @@ namespace ScaffoldMsmsImportExport
     public static class RowReader
     {
         /// <summary>
-        /// Yields one row per line, numbered from zero in read order; rows are produced lazily, so
-        /// the reader must stay open until enumeration finishes.
+        /// Yields one row per line, numbered from one in read order as a spreadsheet shows them;
+        /// rows are produced lazily, so the reader must stay open until enumeration finishes.
         /// </summary>
-        public static IEnumerable<ExcelTableRow> ReadTabSeparatedFile(TextReader reader)
+        public static IEnumerable<ExcelTableRow> ReadTabSeparatedFile(this TextReader reader)
         {
             string line;
             ExcelTableRow row;
-            int rowIndex = 0;
+            int rowIndex = 1;
             while ((line = reader.ReadLine()) != null)
             {
                 string[] stringValues = line.Split('\t');

@@ -1,0 +1,10 @@
+namespace ExcelTableReader
+{
+    class UseAllColumns : IExcelColumnSelector
+    {
+        public bool IncludeColumn(string header)
+        {
+            return true;
+        }
+    }
+}
