@@ -9,7 +9,8 @@ namespace ExcelTableReader
     {
         /// <summary>
         /// Reads columns 1 to columnCount of one worksheet row in a single range call. Value2
-        /// returns a 1-based two-dimensional array, hence GetValue(1, i + 1).
+        /// returns a 1-based two-dimensional array, hence GetValue(1, i + 1), or for a single
+        /// cell its value alone.
         /// </summary>
         public static ExcelTableRow ReadRow(this Excel.Worksheet worksheet, int index, int columnCount)
         {
@@ -17,7 +18,11 @@ namespace ExcelTableReader
             var end = CellNumber(columnCount, index);
 
             var range = (Excel.Range)worksheet.Range[begin, end];
-            var values = (Array)range.Value2;
+            var values = range.Value2 as Array;
+            if (values == null)
+            {
+                return new ExcelTableRow(new[] { range.Value2 }, index);
+            }
             var entries = new object[values.GetLength(1)];
 
             for (int i = 0; i < entries.Length; i++)
@@ -66,7 +71,7 @@ namespace ExcelTableReader
         /// </summary>
         private static string ToColumnLetter(int column)
         {
-            if (column > 26)
+            if (column > 25)
             {
                 throw new ArgumentException(Properties.Resources.ColumnMustNotBeMoreThan26, "column");
             }

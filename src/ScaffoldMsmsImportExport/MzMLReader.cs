@@ -239,17 +239,11 @@ namespace ScaffoldMsmsImportExport
 				foreach (var modification in modificationsParentNode.Elements(MzMLReader.searchModificationNode))
 				{
 					var modificationParam = modification.RequiredElement(MzMLReader.modParamNode);
-					// Only modifications whose fixedMod attribute is exactly "true" count as
-					// fixed. Fixed ones are skipped, so only variable modifications are
-					// registered.
-					var isFixed = modification.OptionalAttributeText("fixedMod") == "true";
-					if (!isFixed)
-					{
-					    var massDeltaText = modificationParam.RequiredAttribute("massDelta").Value;
-					    var residuesText = modificationParam.RequiredAttribute("residues").Value;
-					    var nameWithUnimodCode = FindParamValueText(modificationParam, "unknown modification");
-					    collection.AddModification(massDeltaText, residuesText, nameWithUnimodCode);
-					}
+					// Fixed and variable modifications are both registered, as peptides carry both.
+					var massDeltaText = modificationParam.RequiredAttribute("massDelta").Value;
+					var residuesText = modificationParam.RequiredAttribute("residues").Value;
+					var nameWithUnimodCode = FindParamValueText(modificationParam, "unknown modification");
+					collection.AddModification(massDeltaText, residuesText, nameWithUnimodCode);
 				}
 			}
 		    return collection;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using ExcelTableReader;
@@ -42,7 +43,7 @@ namespace ScaffoldMsmsImportExport
                 factor = 0.01;
             }
             double asDouble;
-            if (double.TryParse(number, out asDouble))
+            if (double.TryParse(number, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out asDouble))
                 return asDouble*factor;
             // Booleans are tried on the original entry after numbers fail; anything else,
             // including empty cells, stays a string.

@@ -57,7 +57,7 @@ namespace ScaffoldMsmsImportExport.Tests
             Assert.Equal(0.95, first["proteinScore"]);
             var modifications = (IEnumerable<IDictionary<string, object>>)first["modifications"];
             Assert.Equal(new object[] { 3, -1 }, modifications.Select(m => m["modificationPosition"]));
-            Assert.Equal(new[] { "Oxidation (M)", "42.010565 (.)" }, modifications.Select(m => m["modificationDescription"]));
+            Assert.Equal(new[] { "Oxidation (M)", "Acetyl (.)" }, modifications.Select(m => m["modificationDescription"]));
             // A protein without description or with a residue that has no mass.
             Assert.Equal(new object[] { "P2", string.Empty, -1.0, ' ', ' ' }, new[] { "proteinAccession", "proteinDescription", "proteinMass", "precedingAA", "followingAA" }.Select(k => rows[1][k]));
             Assert.True(double.IsNaN((double)rows[2]["proteinScore"]));

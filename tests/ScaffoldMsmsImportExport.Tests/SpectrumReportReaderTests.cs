@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -22,8 +23,19 @@ namespace ScaffoldMsmsImportExport.Tests
         [Fact]
         public void ReadExcelFileGivesOneRowForEachProteinOfEachValidHit()
         {
-            var rows = SpectrumReportReader.ReadExcelFile(new FileInfo(Path.Combine("Data", "report.xls")))
-                .Select(h => h.ToExportFormat()).ToList();
+            // Numbers in the report have a decimal point whatever the machine's culture.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            List<IDictionary<string, object>> rows;
+            try
+            {
+                rows = SpectrumReportReader.ReadExcelFile(new FileInfo(Path.Combine("Data", "report.xls")))
+                    .Select(h => h.ToExportFormat()).ToList();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             Assert.Equal(new[] { "spectrum 1", "spectrum 1", "spectrum 4" }, rows.Select(r => r["queryTitle"]));
             Assert.Equal(new[] { "P1", "P3", "P3" }, rows.Select(r => r["proteinAccession"]));
