@@ -145,13 +145,13 @@ namespace ExcelTableReader
             {
                 // Shortens the type name for the message, for example "System.Double" becomes
                 // "Double".
-                var actualType = typeof(T).ToString().Replace("System.", String.Empty);
+                var targetType = typeof(T).ToString().Replace("System.", String.Empty);
                 var message = String.Format(
                     System.Globalization.CultureInfo.CurrentCulture, 
                     Properties.Resources.CouldNotConvertFormat, 
                     ExcelWorkbookExtensions.CellNumber(column.Index + 1, RowIndex), 
                     entries[column.Index],
-                    actualType);
+                    targetType);
                 throw new ExcelTableIncorrectValueTypeException(message, e);
             }
         }

@@ -23,12 +23,12 @@ namespace ScaffoldMsmsImportExport
         private static Modification CreateModification(string massDelta, string residues, string name)
         {
             // With no name, the mass delta is shown instead, e.g. "15.99 (M)".
-            var massAndResidues = string.IsNullOrEmpty(name) ? massDelta : name;
+            var nameOrMassDelta = string.IsNullOrEmpty(name) ? massDelta : name;
             return new Modification
                        {
                            MassDelta = massDelta,
                            Residues = residues,
-                           Description = string.Format(CultureInfo.CurrentCulture, "{0} ({1})", massAndResidues, residues)
+                           Description = string.Format(CultureInfo.CurrentCulture, "{0} ({1})", nameOrMassDelta, residues)
                        };
         }
 

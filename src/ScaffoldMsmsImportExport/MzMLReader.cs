@@ -108,10 +108,10 @@ namespace ScaffoldMsmsImportExport
 			// The indexer throws KeyNotFoundException for a Peptide_ref absent from the
 			// SequenceCollection, and the XmlException handler in ReadHits does not catch it.
 			var sequence = peptides[peptideRef];
-            var labeledMassCharge = spectrumIdentificationItem.RequiredAttributeAsNumber("calculatedMassToCharge");
+            var calculatedMassToCharge = spectrumIdentificationItem.RequiredAttributeAsNumber("calculatedMassToCharge");
             // The cast truncates a fractional charge toward zero.
             var nominalChargeState = (int)spectrumIdentificationItem.RequiredAttributeAsNumber("chargeState");
-		    var massCharge = new MassCharge(labeledMassCharge, nominalChargeState);
+		    var massCharge = new MassCharge(calculatedMassToCharge, nominalChargeState);
 		    // The peptide mass is replaced with the molecular mass from this item's calculated m/z
 		    // and charge. This applies to every evidence hit yielded below.
 		    sequence = sequence.ReplaceMass(massCharge.MolecularMass);
@@ -124,9 +124,9 @@ namespace ScaffoldMsmsImportExport
 
 		private TitledPeptideSearchHit ReadPeptideEvidence(XElement peptideEvidence, string title, double score, PeptideSequence sequence)
 		{
-			var beforeLocation = BorderAminoAcid(peptideEvidence.OptionalAttributeText("pre"));
-			var afterLocation = BorderAminoAcid(peptideEvidence.OptionalAttributeText("post"));
-			var peptideInformation = new PeptideInformation(beforeLocation, afterLocation, sequence);
+			var precedingAminoAcid = BorderAminoAcid(peptideEvidence.OptionalAttributeText("pre"));
+			var followingAminoAcid = BorderAminoAcid(peptideEvidence.OptionalAttributeText("post"));
+			var peptideInformation = new PeptideInformation(precedingAminoAcid, followingAminoAcid, sequence);
 
 			// An unknown DBSequence_Ref throws KeyNotFoundException rather than an XmlException.
 			var protein = proteins[peptideEvidence.RequiredAttribute("DBSequence_Ref").Value];
@@ -184,11 +184,11 @@ namespace ScaffoldMsmsImportExport
                 var sequenceId = sequenceDB.RequiredAttribute("id").Value;
                 // The mass stays -1.0 when the protein has no seq element or when the mass
                 // calculation throws ArgumentException, which is swallowed below.
-                var sequence = -1.0;
+                var mass = -1.0;
 				try
 				{
                     var residueSequence = sequenceDB.Element(MzMLReader.seqNode);
-                    if (residueSequence != null) sequence = AminoAcidMass.MonoisotopicProteinMass(residueSequence.Value);
+                    if (residueSequence != null) mass = AminoAcidMass.MonoisotopicProteinMass(residueSequence.Value);
 				}
 				catch (ArgumentException) {}
 			    // The description is empty when there is no "protein description" cvParam.
@@ -196,7 +196,7 @@ namespace ScaffoldMsmsImportExport
 
             	// A duplicate DBSequence id makes Add throw ArgumentException. Entries are keyed
             	// by id, not by accession.
-            	collection.Add(sequenceId, new ProteinInformation(accession, description, sequence));
+            	collection.Add(sequenceId, new ProteinInformation(accession, description, mass));
             }
 			return collection;
 		}

@@ -99,7 +99,7 @@ namespace ScaffoldMsmsImportExport {
         /// executing assembly. A missing file, missing columns element or missing Score element
         /// falls back to the default title.
         /// </summary>
-        private static string ScoreColoumnTitle()
+        private static string ScoreColumnTitle()
         {
             var scaffold = (XNamespace)"http://www.nonlinear.com/SpectrumReport/config/1.0";
             var name = scaffold + "scaffoldConfig";
@@ -147,7 +147,7 @@ namespace ScaffoldMsmsImportExport {
                     var columns = start.Current.ReadColumnHeaders();
                     reader = new SpectrumReportReader {
                         SpectrumName = columns.RequiredColumn("Spectrum name"),
-                        PeptideProbability = columns.RequiredColumn(ScoreColoumnTitle()),
+                        PeptideProbability = columns.RequiredColumn(ScoreColumnTitle()),
                         PeptideSequence = columns.RequiredColumn("Peptide sequence"),
                         PreviousAminoAcid = columns.RequiredColumn("Previous amino acid"),
                         FollowingAminoAcid = columns.RequiredColumn("Next amino acid"),
@@ -254,18 +254,18 @@ namespace ScaffoldMsmsImportExport {
         /// Returns the cached instance for an accession. A blank description or a -1 mass on it is
         /// filled in from later sightings, but existing values are never overwritten.
         /// </summary>
-        private ProteinInformation FindAndUpdateProtein(ProteinInformation discoverdProtein)
+        private ProteinInformation FindAndUpdateProtein(ProteinInformation discoveredProtein)
         {
             ProteinInformation protein;
-            if (!proteins.TryGetValue(discoverdProtein.Accession, out protein)) {
-                protein = discoverdProtein;
-                proteins.Add(discoverdProtein.Accession, protein);
+            if (!proteins.TryGetValue(discoveredProtein.Accession, out protein)) {
+                protein = discoveredProtein;
+                proteins.Add(discoveredProtein.Accession, protein);
             }
-            if (string.IsNullOrEmpty(protein.Description) && !string.IsNullOrEmpty(discoverdProtein.Description)) {
-                protein.Description = discoverdProtein.Description;
+            if (string.IsNullOrEmpty(protein.Description) && !string.IsNullOrEmpty(discoveredProtein.Description)) {
+                protein.Description = discoveredProtein.Description;
             }
-            if (protein.Mass == -1 && discoverdProtein.Mass != -1) {
-                protein.Mass = discoverdProtein.Mass;
+            if (protein.Mass == -1 && discoveredProtein.Mass != -1) {
+                protein.Mass = discoveredProtein.Mass;
             }
             return protein;
         }
@@ -280,9 +280,9 @@ namespace ScaffoldMsmsImportExport {
             if (!string.IsNullOrEmpty(variableModifications)) {
                 var modifications = variableModifications.Trim('"');
                 foreach (var variableModification in modifications.Split(',')) {
-                    var masterPosition = variableModification.BeforeFirst(':').TrimStart(' ');
+                    var positionText = variableModification.BeforeFirst(':').TrimStart(' ');
                     var description = variableModification.AfterFirst(':');
-                    var position = ParsePosition(masterPosition, sequence);
+                    var position = ParsePosition(positionText, sequence);
                     yield return new PeptideModification(description.Trim(), position);
                 }
             }
