@@ -44,7 +44,7 @@ namespace MsmsImportExport {
 		public static double MonoisotopicProteinMass(string sequence) {
 			const double H2O = 18.010565;
 			double total = H2O;
-			foreach (var r in sequence.ToCharArray().Where(c => c > 0x20)) {
+			foreach (var r in sequence.ToCharArray().Where(c => c > ' ')) {
 				total += ResidueMass(r);
 			}
 			return total;
@@ -62,7 +62,7 @@ namespace MsmsImportExport {
 			if (residue < 'A' || residue > 'Z') {
 				throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, "{0} is not a valid residue symbol", residue));
 			}
-			var mass = monoisotopicMass[residue - 0x41];
+			var mass = monoisotopicMass[residue - 'A'];
 			if (mass < 0) {
 				throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, "{0} is not a valid residue symbol", residue));
 			}

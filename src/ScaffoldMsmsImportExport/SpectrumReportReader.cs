@@ -312,13 +312,11 @@ namespace ScaffoldMsmsImportExport {
         }
 
         /// <summary>
-        /// An empty neighbour cell is stored as a space, the same value as
-        /// PeptideInformation.NoBorderAminoAcid.
+        /// An empty neighbour cell is stored as PeptideInformation.NoBorderAminoAcid, a space.
         /// </summary>
         private static char AdjoiningAminoAcid(string entry)
         {
-            const char noBorder = ' ';
-            return string.IsNullOrEmpty(entry) ? noBorder : entry[0];
+            return string.IsNullOrEmpty(entry) ? PeptideInformation.NoBorderAminoAcid : entry[0];
         }
     }
 }
