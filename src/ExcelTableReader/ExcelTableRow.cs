@@ -162,7 +162,7 @@ namespace ExcelTableReader
         /// </summary>
         public string CellNumber(ExcelTableColumn column)
         {
-            return (ExcelWorkbookExtensions.CellNumber(column.Index + 1, RowIndex));
+            return ExcelWorkbookExtensions.CellNumber(column.Index + 1, RowIndex);
         }
 
     }

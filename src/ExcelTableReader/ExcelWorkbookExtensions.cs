@@ -17,7 +17,7 @@ namespace ExcelTableReader
             var begin = CellNumber(1, index);
             var end = CellNumber(columnCount, index);
 
-            var range = (Excel.Range)worksheet.Range[begin, end];
+            var range = worksheet.Range[begin, end];
             var values = range.Value2 as Array;
             if (values == null)
             {
@@ -29,8 +29,7 @@ namespace ExcelTableReader
             {
                 entries[i] = values.GetValue(1, i + 1);
             }
-            var row = new ExcelTableRow(entries, index);
-            return row;
+            return new ExcelTableRow(entries, index);
         }
 
         /// <summary>
@@ -76,9 +75,7 @@ namespace ExcelTableReader
                 throw new ArgumentException(Properties.Resources.ColumnMustNotBeMoreThan26, "column");
             }
 
-            string letter = Char.ConvertFromUtf32('A' + column);
-
-            return letter;
+            return Char.ConvertFromUtf32('A' + column);
         }
     }
 }

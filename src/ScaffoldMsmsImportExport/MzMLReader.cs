@@ -137,7 +137,7 @@ namespace ScaffoldMsmsImportExport
 		{
 			// A missing or empty pre/post attribute yields a space. Otherwise only the first
 			// character is kept.
-			return (string.IsNullOrEmpty(aminoAcidElementText)) ? PeptideInformation.NoBorderAminoAcid : aminoAcidElementText[0];
+			return string.IsNullOrEmpty(aminoAcidElementText) ? PeptideInformation.NoBorderAminoAcid : aminoAcidElementText[0];
 		}
 
 		private double IdentificationScore(XContainer spectrumIdentificationItem)

@@ -17,22 +17,19 @@ namespace ScaffoldMsmsImportExport
         public static IEnumerable<ExcelTableRow> ReadTabSeparatedFile(this TextReader reader)
         {
             string line;
-            ExcelTableRow row;
             int rowIndex = 1;
             while ((line = reader.ReadLine()) != null)
             {
                 string[] stringValues = line.Split('\t');
                 object[] values = stringValues.Select(EntryType).ToArray();
-                row = new ExcelTableRow(values, rowIndex++);
-                yield return row;
+                yield return new ExcelTableRow(values, rowIndex++);
             }
         }
 
         private static object EntryType(string entry)
         {
-            var result = (object)entry;
             if (entry.Length == 0)
-                return result;
+                return entry;
             double factor = 1.0;
             string number = entry;
             // Only a trailing '%' marks a percentage, so "12.5%" becomes 0.125; a '%' elsewhere
@@ -50,7 +47,7 @@ namespace ScaffoldMsmsImportExport
             bool asBool;
             if (bool.TryParse(entry, out asBool))
                 return asBool;
-            return result;
+            return entry;
         }
     }
 }
